@@ -112,7 +112,7 @@ public class TurntableScript : MonoBehaviour
 
         if (turning)
         {
-            angle += 0.5F;
+            angle += RunMasterScript.TURNTABLE_DELTA_ANGLE;
             turntable.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
             LS.TurnCCW(angle);
             if (angle == 180F)
