@@ -39,8 +39,8 @@ public class TurntableScript : MonoBehaviour
     //  when clicked in the world
     public bool MouseButtonDown(Vector3 worldPosition)
     {
-        float diameter = 0.15F;
-        if (Vector3.Distance(worldPosition, transform.position) <= diameter)
+        float radius = 0.15F;
+        if (Vector3.Distance(worldPosition, transform.position) <= radius)
         {
             //  already turning
             if (turning)
@@ -55,7 +55,7 @@ public class TurntableScript : MonoBehaviour
             }
 
             //  is locomotive on the same y as turntable
-            if (Mathf.Abs(loco.transform.position.y - turntable.transform.position.y) > diameter)
+            if (Mathf.Abs(loco.transform.position.y - turntable.transform.position.y) > radius)
             {
                 return true;
             }
@@ -64,26 +64,26 @@ public class TurntableScript : MonoBehaviour
             float rearX = tender.transform.position.x;
             if (frontX > rearX)
             {
-                float frontEnd = rearX - LS.tenderLength / 2;
-                float rearEnd = frontX + LS.locoLength / 2;
-                if (frontEnd < turntableXmin)
+                float leftEnd = rearX - LS.tenderLength / 2;
+                float rightEnd = frontX + LS.locoLength / 2;
+                if (leftEnd < turntableXmin)
                 {
                     return true;
                 }
-                if (rearEnd > turntableXmax)
+                if (rightEnd > turntableXmax)
                 {
                     return true;
                 }
             }
             else
             {
-                float frontEnd = frontX - LS.locoLength / 2;
-                float rearEnd = rearX + LS.tenderLength / 2;
-                if (frontEnd < turntableXmin)
+                float leftEnd = frontX - LS.locoLength / 2;
+                float rightEnd = rearX + LS.tenderLength / 2;
+                if (leftEnd < turntableXmin)
                 {
                     return true;
                 }
-                if (rearEnd > turntableXmax)
+                if (rightEnd > turntableXmax)
                 {
                     return true;
                 }
