@@ -204,7 +204,7 @@ public class LocoScript : MonoBehaviour
 
             if (Speed > 0.1f)
             {
-                loco_rb2D.AddForce((Vector2)(brake * LocoVector * MoveSign * -transform.right));
+                loco_rb2D.AddForce(brake * LocoVector * MoveSign * -transform.right);
             }
             else
             {
@@ -217,7 +217,7 @@ public class LocoScript : MonoBehaviour
 
             if (Speed < MAXIMUM_SPEED)
             {
-                loco_rb2D.AddForce((Vector2)(throttle * sign * transform.right));
+                loco_rb2D.AddForce(throttle * sign * transform.right);
             }
         }
     }
@@ -371,7 +371,7 @@ public class LocoScript : MonoBehaviour
             sign = -1;
         }
 
-        loco_rb2D.AddForce((Vector2)(MONTGOMERY_MULTIPLIER * sign * transform.right));
+        loco_rb2D.AddForce(MONTGOMERY_MULTIPLIER * sign * transform.right);
         CheckCurves();
     }
 
