@@ -126,7 +126,7 @@ public class RunMasterScript : MonoBehaviour
             {
                 DoMoundHouse(worldPosition);
             }
-            MousebuttonDown(worldPosition);
+            MouseButtonDown(worldPosition);
         }
     }
 
@@ -320,7 +320,7 @@ public class RunMasterScript : MonoBehaviour
 
     int couple1;
     int couple2;
-    public bool MousebuttonDown(Vector3 worldPosition)
+    public bool MouseButtonDown(Vector3 worldPosition)
     {
         Vector3 locoAnchor = new Vector3(0.0f, 0.0f, 0.0f);
         Vector3 carAnchor = new Vector3(0.0f, 0.0f, 0.0f);
