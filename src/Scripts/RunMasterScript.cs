@@ -322,19 +322,16 @@ public class RunMasterScript : MonoBehaviour
     int couple2;
     public bool MouseButtonDown(Vector3 worldPosition)
     {
-        Vector3 locoAnchor = new Vector3(0.0f, 0.0f, 0.0f);
-        Vector3 carAnchor = new Vector3(0.0f, 0.0f, 0.0f);
-
         couple1 = int.MinValue;
         couple2 = int.MinValue;
-        if (locoScript.MouseButtonDown(worldPosition, out locoAnchor))
+        if (locoScript.MouseButtonDown(worldPosition, out _))
         {
             couple1 = -1;
         }
 
         for (int i = 0; i < Global.Cars.Count; i++)
         {
-            if (Global.Cars[i].CS.MouseButtonDown(worldPosition, i, out carAnchor))
+            if (Global.Cars[i].CS.MouseButtonDown(worldPosition, i, out _))
             {
                 if (couple1 < (-1))
                 {
