@@ -40,12 +40,12 @@ public class OrdersScript : MonoBehaviour
             return;
         }
 
-        bool AllDelivered = false;
+        bool AnyUndelivered = false;
         for (int i = 0; i < Global.nOrderCars; i++)
         {
             if (Global.Cars[i].Delivered == false)
             {
-                AllDelivered = true;
+                AnyUndelivered = true;
 
                 if (SMS.CheckDelivered(i))
                 {
@@ -63,7 +63,7 @@ public class OrdersScript : MonoBehaviour
                 }
             }
         }
-        if (AllDelivered == false)
+        if (AnyUndelivered == false)
         {
             if (Global.GameType == Global.enumGameType.FREE_ROAM)
             {
